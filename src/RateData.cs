@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Row holder with one string per entry, left to the caller to parse.
+/// </summary>
+public class RateData
+{
+    public List<string> data;
+}
