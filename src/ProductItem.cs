@@ -89,8 +89,8 @@ public class ProductItem : MonoBehaviour {
 	}
 
 	public void ReadyToUnlock() {
-		// Only a wheel still in its initial wait state becomes ready. Once locked it stays locked.
-		if (State == WheelState.wait) {
+		// Any wheel not yet unlocked becomes ready when it can be bought.
+		if (State != WheelState.unlock) {
             readyToUnlock.enabled = true;
 			@lock.color = readToUnlockColor;
             @lock.texture = canUnlockIcon;

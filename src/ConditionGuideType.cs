@@ -1,0 +1,7 @@
+public enum ConditionGuideType
+{
+    UnlockWheel,
+    ProductLineUp,
+    UnlockProductLine,
+    StorageUp
+}

@@ -1,0 +1,6 @@
+public enum GuideType
+{
+    UnKonw,
+    FirstGuide,
+    FlowGuideComplete
+}
