@@ -220,6 +220,8 @@ public static class Scene
         GameObject o = Obj("ADUnlock", prefabs);
         ADUnlock unlock = o.AddComponent<ADUnlock>();
         unlock.btn = o.AddComponent<Button>();
+        // Ad buttons start off; ADS turns them on while an ad is ready.
+        unlock.btn.interactable = false;
         o.AddComponent<Image>();
         unlock.btn.onClick.AddPersistentListener(unlock, "UnlockLine");
         unlock.img_video = Obj("video", o.transform).AddComponent<Image>();
@@ -250,6 +252,7 @@ public static class Scene
         panel.btn_x2.onClick.AddPersistentListener(closer, "Close");
         panel.txt_money_x2 = Find<Text>(panel.btn_x2.transform, "text");
         panel.img_x2 = Obj("video", panel.btn_x2.transform).AddComponent<Image>();
+        panel.btn_x2.interactable = false;
         return panel;
     }
 
@@ -263,6 +266,7 @@ public static class Scene
         panel.tip_money_x2 = Find<Text>(panel.btn_double.transform, "text");
         panel.txt_double = Label(panel.btn_double.transform, "label", "x2");
         panel.img_double = Obj("video", panel.btn_double.transform).AddComponent<Image>();
+        panel.btn_double.interactable = false;
         return panel;
     }
 
@@ -276,6 +280,7 @@ public static class Scene
         panel.btn_x2.onClick.AddPersistentListener(closer, "Close");
         panel.txt_x2 = Find<Text>(panel.btn_x2.transform, "text");
         panel.img_video = Obj("video", panel.btn_x2.transform).AddComponent<Image>();
+        panel.btn_x2.interactable = false;
         return panel;
     }
 

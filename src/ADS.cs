@@ -45,15 +45,15 @@ public class ADS : MonoBehaviour
                 unlock.HasAD = ready;
             }
         }
-        if (levelUpPanel && levelUpPanel.btn_x2.interactable != ready)
+        if (levelUpPanel && levelUpPanel.HasAD != ready)
         {
             levelUpPanel.HasAD = ready;
         }
-        if (offlinePanel && offlinePanel.btn_double.interactable != ready)
+        if (offlinePanel && offlinePanel.HasAD != ready)
         {
             offlinePanel.HasAD = ready;
         }
-        if (randomEventPanel && randomEventPanel.btn_x2.interactable != ready)
+        if (randomEventPanel && randomEventPanel.HasAD != ready)
         {
             randomEventPanel.HasAD = ready;
         }
