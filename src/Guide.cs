@@ -48,8 +48,8 @@ public class Guide : KLBehavior
             SDKSupervisorDemo.NewDesignEvent("Guide_SliceStoage");
         }
         Step++;
-        // Completion is marked when the fourth hide brings Step to 4.
-        if (Step== 4)
+        // Completion is marked when the third hide brings Step to 3.
+        if (Step== 3)
         {
             GameController.SetGuideType(GuideType.FlowGuideComplete);
         }
