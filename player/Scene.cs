@@ -381,6 +381,7 @@ public static class Scene
         NormalPanel privacyPanel = privacy.AddComponent<NormalPanel>();
         Transform privacyWindow = Obj("window", privacy.transform).transform;
         privacyPanel.rect = privacyWindow.GetComponent<RectTransform>();
+        privacyWindow.localScale = Vector3.zero;
         Label(privacyWindow, "text", "Privacy policy");
         PanelClose privacyCloser = Obj("close", privacyWindow).AddComponent<PanelClose>();
         Button(privacyCloser.transform, "button", privacyCloser, "Close", null);
@@ -421,6 +422,7 @@ public static class Scene
         T panel = root.AddComponent<T>();
         window = Obj("window", root.transform).transform;
         panel.rect = window.GetComponent<RectTransform>();
+        window.localScale = Vector3.zero;
         closer = Obj("close", window).AddComponent<PanelClose>();
         Button(closer.transform, "button", closer, "Close", null);
         return panel;

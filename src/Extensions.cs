@@ -5,9 +5,9 @@ public static class Extensions
 {
     public static void IsTrueTodo(this bool b, Action TRUE, Action FALSE = null)
     {
-        if (b && TRUE != null)
+        if (b)
         {
-            TRUE();
+            TRUE?.Invoke();
         }
         else
         {
