@@ -146,7 +146,7 @@ public static class Scene
                 item.readyToUnlock = ready.AddComponent<Image>();
                 item.readyToUnlock.enabled = false;
                 ready.AddComponent<UnlockWheelButton>();
-                item.cost = Label(wheel.transform, "cost", "", 0, -60);
+                item.cost = Label(item.@lock.transform, "cost", "", 0, -60);
                 item.normalColor = Color.white;
                 item.readToUnlockColor = Gold;
                 if (i == 0 && k == 1)

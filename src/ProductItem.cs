@@ -51,6 +51,7 @@ public class ProductItem : MonoBehaviour {
 		yield return 0;
 		if (line.line_on) {
 			LockWheel ();
+			line.CheckCanUnlock();
 		}
 	}
 

@@ -113,6 +113,7 @@ public class ProductLine : KLBehavior {
         if (firstTime) {
             GameController.ProductLineWheelUnlock(thisProductLineIndex);
             GameController.ProductLineLevelup(thisProductLineIndex);
+            ShowMoneyText = profit.ToUnitDecimal();
             Observer.Send(this,UniEventType.OnProductLineUnlock,thisProductLineIndex);
         }
         OnUnlockProductLine();
@@ -208,8 +209,8 @@ public class ProductLine : KLBehavior {
         } else if (arg.eventType == UniEventType.OnProductLineUnlock) {
             CheckADUnlockShowing();
         }
-		// With no battery (line_on false), upgrades, clicks and money updates are ignored.
-		if (!line_on) {
+		// With no battery (line_on false), clicks and money updates are ignored; upgrades still count.
+		if (!line_on && arg.eventType != UniEventType.OnProductLineUpgrade) {
 			return;
 		}
 		switch (arg.eventType) {

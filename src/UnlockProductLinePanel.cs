@@ -63,7 +63,7 @@ public class UnlockProductLinePanel : NormalPanel, IObserver
     {
         currentLine.OpenThisProductLine(true);
         //显示出轮盘动画
-        newHamsterShowing.Initialize(currentLine.thisProductLineIndex, wheel.sprite, currentLine.GetHamsterSp(),line.GetAnimatorController());
+        newHamsterShowing.Initialize(currentLine.thisProductLineIndex, wheel.sprite, currentLine.GetHamsterSp(),currentLine.GetAnimatorController());
         Observer.Send(this, UniEventType.OnProductLineUnlock, currentLine.thisProductLineIndex);
 
     }
