@@ -35,15 +35,18 @@ public static class Program
     }
 
     /// <summary>
-    /// A fresh run of the game on the save in persistentDataPath: scene built, engine started.
+    /// A fresh run of the game on the save in persistentDataPath: scene built, engine started and
+    /// its first frame run. setup runs on the loaded save before the scene is built.
     /// </summary>
-    public static void Load(string persistentDataPath)
+    public static void Load(string persistentDataPath, Action setup = null)
     {
         Engine.Reset(persistentDataPath);
+        setup?.Invoke();
         // The remote log's fixed address is only a default: runs send it to this machine.
         RemoteDebug.remoteAddress = "http://127.0.0.1:35888/?Log={0}&LogType={1}";
         Scene.Build();
         Engine.Start();
+        Engine.Step();
     }
 
     /// <summary>

@@ -32,11 +32,7 @@ public abstract class GameTest : IDisposable
     /// </summary>
     protected void Start(Action setup = null)
     {
-        Engine.Reset(data);
-        setup?.Invoke();
-        RemoteDebug.remoteAddress = "http://127.0.0.1:35888/?Log={0}&LogType={1}";
-        Scene.Build();
-        Engine.Start();
+        Program.Load(data, setup);
     }
 
     /// <summary>
