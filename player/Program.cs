@@ -190,6 +190,10 @@ public static class Program
             line.Append(button.interactable ? " [button]" : " [button disabled]");
         }
         Image image = o.GetComponent<Image>();
+        if (image != null && !image.enabled)
+        {
+            line.Append(" (hidden)");
+        }
         if (image != null && image.fillAmount < 1)
         {
             line.Append(" fill=").Append(image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
