@@ -90,8 +90,8 @@ public class ProductItem : MonoBehaviour {
 	}
 
 	public void ReadyToUnlock() {
-		// Any wheel not yet unlocked becomes ready when it can be bought.
-		if (State != WheelState.unlock) {
+		// A wheel still waiting or locked becomes ready when it can be bought. A ready or unlocked one is left as it is.
+		if (State == WheelState.wait || State == WheelState.locked) {
             readyToUnlock.enabled = true;
 			@lock.color = readToUnlockColor;
             @lock.texture = canUnlockIcon;

@@ -104,6 +104,12 @@ public class ProductionTests : GameTest
         Assert.NotNull(Staff(1));
         Assert.Equal("200", Text(Line + "/wheel_2/lock/cost"));
         Assert.Equal(WheelState.locked, Obj(Line + "/wheel_2").GetComponent<ProductItem>().State);
+        Assert.False(Obj(Line + "/wheel_1/ready").GetComponent<Image>().enabled);
+
+        GiveMoney(200);
+        Play("wait 0.2", "click " + Line + "/wheel_1/ready", "wait 1");
+        Assert.True(GameController.GetMoney() == 250);
+        Assert.Equal(2, GameController.GetProductLineWheelCount(0));
     }
 
     [Fact]
