@@ -15,25 +15,90 @@ public struct BigInteger
         value = _value;
     }
 
-    public static implicit operator BigInteger(int value) => new BigInteger(value);
-    public static implicit operator BigInteger(long value) => new BigInteger(value);
-    public static explicit operator double(BigInteger a) => (double)a.value;
+    public static implicit operator BigInteger(int value)
+    {
+        return new BigInteger(value);
+    }
 
-    public static BigInteger operator +(BigInteger a, BigInteger b) => new BigInteger(a.value + b.value);
-    public static BigInteger operator -(BigInteger a, BigInteger b) => new BigInteger(a.value - b.value);
-    public static BigInteger operator *(BigInteger a, BigInteger b) => new BigInteger(a.value * b.value);
-    public static BigInteger operator /(BigInteger a, BigInteger b) => new BigInteger(a.value / b.value);
-    public static BigInteger operator -(BigInteger a) => new BigInteger(-a.value);
-    public static bool operator <(BigInteger a, BigInteger b) => a.value < b.value;
-    public static bool operator >(BigInteger a, BigInteger b) => a.value > b.value;
-    public static bool operator <=(BigInteger a, BigInteger b) => a.value <= b.value;
-    public static bool operator >=(BigInteger a, BigInteger b) => a.value >= b.value;
-    public static bool operator ==(BigInteger a, BigInteger b) => a.value == b.value;
-    public static bool operator !=(BigInteger a, BigInteger b) => a.value != b.value;
+    public static implicit operator BigInteger(long value)
+    {
+        return new BigInteger(value);
+    }
 
-    public override bool Equals(object obj) => obj is BigInteger other && other.value == value;
-    public override int GetHashCode() => value.GetHashCode();
-    public override string ToString() => value.ToString(CultureInfo.InvariantCulture);
+    public static explicit operator double(BigInteger a)
+    {
+        return (double)a.value;
+    }
+
+    public static BigInteger operator +(BigInteger a, BigInteger b)
+    {
+        return new BigInteger(a.value + b.value);
+    }
+
+    public static BigInteger operator -(BigInteger a, BigInteger b)
+    {
+        return new BigInteger(a.value - b.value);
+    }
+
+    public static BigInteger operator *(BigInteger a, BigInteger b)
+    {
+        return new BigInteger(a.value * b.value);
+    }
+
+    public static BigInteger operator /(BigInteger a, BigInteger b)
+    {
+        return new BigInteger(a.value / b.value);
+    }
+
+    public static BigInteger operator -(BigInteger a)
+    {
+        return new BigInteger(-a.value);
+    }
+
+    public static bool operator <(BigInteger a, BigInteger b)
+    {
+        return a.value < b.value;
+    }
+
+    public static bool operator >(BigInteger a, BigInteger b)
+    {
+        return a.value > b.value;
+    }
+
+    public static bool operator <=(BigInteger a, BigInteger b)
+    {
+        return a.value <= b.value;
+    }
+
+    public static bool operator >=(BigInteger a, BigInteger b)
+    {
+        return a.value >= b.value;
+    }
+
+    public static bool operator ==(BigInteger a, BigInteger b)
+    {
+        return a.value == b.value;
+    }
+
+    public static bool operator !=(BigInteger a, BigInteger b)
+    {
+        return a.value != b.value;
+    }
+
+    public override bool Equals(object obj)
+    {
+        return obj is BigInteger other && other.value == value;
+    }
+
+    public override int GetHashCode()
+    {
+        return value.GetHashCode();
+    }
+
+    public override string ToString()
+    {
+        return value.ToString(CultureInfo.InvariantCulture);
+    }
 
     public static BigInteger Parse(string s)
     {

@@ -58,7 +58,10 @@ public static class GameAlgorithm
         }
     }
 
-    private static T Read<T>(string name) => JsonUtility.FromJson<T>(Resources.Load<TextAsset>("Data/" + name).text);
+    private static T Read<T>(string name)
+    {
+        return JsonUtility.FromJson<T>(Resources.Load<TextAsset>("Data/" + name).text);
+    }
 
     private static decimal Rate(string name)
     {
@@ -102,7 +105,10 @@ public static class GameAlgorithm
         return value * num / den;
     }
 
-    private static BigInteger Whole(string name) => Grow(1, Rate(name), 1);
+    private static BigInteger Whole(string name)
+    {
+        return Grow(1, Rate(name), 1);
+    }
 
     internal static int ProductLineCount
     {
@@ -131,7 +137,10 @@ public static class GameAlgorithm
         return line == null ? string.Empty : line.name;
     }
 
-    public static int GetProductLineLevelMax() => (int)Rate("levelMax");
+    public static int GetProductLineLevelMax()
+    {
+        return (int)Rate("levelMax");
+    }
 
     public static BigInteger LevelProfit(int level, int lineIndex)
     {
@@ -139,7 +148,10 @@ public static class GameAlgorithm
         return line == null ? 0 : line.profits[level];
     }
 
-    public static BigInteger BatteryCapacity(int level, int lineIndex) => Grow(LevelProfit(level, lineIndex), Rate("capacityTurns"), 1);
+    public static BigInteger BatteryCapacity(int level, int lineIndex)
+    {
+        return Grow(LevelProfit(level, lineIndex), Rate("capacityTurns"), 1);
+    }
 
     public static BigInteger WheelUnlockCost(int wheelId, int lineIndex)
     {
@@ -162,34 +174,76 @@ public static class GameAlgorithm
         return Grow(first, Rate("levelupCostGrowth"), Mathf.Max(level - 1, 0));
     }
 
-    private static decimal WheelTurnsPerSecond(int level) => (1 + Rate("wheelSpeedPerLevel") * (level - 1)) / Rate("wheelTurnSeconds");
+    private static decimal WheelTurnsPerSecond(int level)
+    {
+        return (1 + Rate("wheelSpeedPerLevel") * (level - 1)) / Rate("wheelTurnSeconds");
+    }
 
     /// <summary>
     /// Seconds per wheel turn.
     /// </summary>
-    public static float WheelSpeed(int level, float speedupScale) => 1f / ((float)WheelTurnsPerSecond(level) * speedupScale);
+    public static float WheelSpeed(int level, float speedupScale)
+    {
+        return 1f / ((float)WheelTurnsPerSecond(level) * speedupScale);
+    }
 
-    public static float EntrySpeed(int level) => (float)(1 + Rate("entrySpeedPerLevel") * (level - 1));
+    public static float EntrySpeed(int level)
+    {
+        return (float)(1 + Rate("entrySpeedPerLevel") * (level - 1));
+    }
 
-    public static BigInteger GetProductLineDPS(int level, int lineIndex, int unlockCount) => Grow(LevelProfit(level, lineIndex) * unlockCount, WheelTurnsPerSecond(level), 1);
+    public static BigInteger GetProductLineDPS(int level, int lineIndex, int unlockCount)
+    {
+        return Grow(LevelProfit(level, lineIndex) * unlockCount, WheelTurnsPerSecond(level), 1);
+    }
 
-    public static float GetLeftConveyorAndBatterySpeedScaleWithStroageLevel(int storageLevel) => GetMoveSpeedScaleWithStorageLevel(storageLevel);
+    public static float GetLeftConveyorAndBatterySpeedScaleWithStroageLevel(int storageLevel)
+    {
+        return GetMoveSpeedScaleWithStorageLevel(storageLevel);
+    }
 
-    public static float GetMoveSpeedScaleWithStorageLevel(int storageLevel) => (float)(1 + Rate("storageSpeedPerLevel") * storageLevel);
+    public static float GetMoveSpeedScaleWithStorageLevel(int storageLevel)
+    {
+        return (float)(1 + Rate("storageSpeedPerLevel") * storageLevel);
+    }
 
-    public static BigInteger GetStorageLevelCost(int level) => Grow(Whole("storageCostBase"), Rate("storageCostGrowth"), level);
+    public static BigInteger GetStorageLevelCost(int level)
+    {
+        return Grow(Whole("storageCostBase"), Rate("storageCostGrowth"), level);
+    }
 
-    public static BigInteger GetStorageLevelProfit(int level) => Grow(level, Rate("storageProfitPerLevel"), 1);
+    public static BigInteger GetStorageLevelProfit(int level)
+    {
+        return Grow(level, Rate("storageProfitPerLevel"), 1);
+    }
 
-    public static BigInteger LevelupNeed(int level) => Grow(Whole("levelupNeedBase"), Rate("levelupNeedGrowth"), level);
+    public static BigInteger LevelupNeed(int level)
+    {
+        return Grow(Whole("levelupNeedBase"), Rate("levelupNeedGrowth"), level);
+    }
 
-    public static float GetConveyorSpeedSlideScale() => (float)Rate("conveyorSlideScale");
+    public static float GetConveyorSpeedSlideScale()
+    {
+        return (float)Rate("conveyorSlideScale");
+    }
 
-    public static float GetConveyorSpeedSlideDuration() => (float)Rate("conveyorSlideDuration");
+    public static float GetConveyorSpeedSlideDuration()
+    {
+        return (float)Rate("conveyorSlideDuration");
+    }
 
-    public static float GetConveyorSpeedSlideAttenuation() => (float)Rate("conveyorSlideAttenuation");
+    public static float GetConveyorSpeedSlideAttenuation()
+    {
+        return (float)Rate("conveyorSlideAttenuation");
+    }
 
-    public static float GetWheelClickSpeedupDuration() => (float)Rate("wheelClickDuration");
+    public static float GetWheelClickSpeedupDuration()
+    {
+        return (float)Rate("wheelClickDuration");
+    }
 
-    public static float GetWheelClickSpeedupAttenuation() => (float)Rate("wheelClickAttenuation");
+    public static float GetWheelClickSpeedupAttenuation()
+    {
+        return (float)Rate("wheelClickAttenuation");
+    }
 }

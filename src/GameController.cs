@@ -79,17 +79,35 @@ public class GameController : KLBehavior
         FileUtility.Save(data, saveName);
     }
 
-    private static bool ValidLine(int lineIndex) => lineIndex >= 0 && lineIndex < Data.lineLevels.Count;
+    private static bool ValidLine(int lineIndex)
+    {
+        return lineIndex >= 0 && lineIndex < Data.lineLevels.Count;
+    }
 
-    private static int ReadLine(List<int> list, int lineIndex) => ValidLine(lineIndex) ? list[lineIndex] : 0;
+    private static int ReadLine(List<int> list, int lineIndex)
+    {
+        return ValidLine(lineIndex) ? list[lineIndex] : 0;
+    }
 
-    public static BigInteger GetMoney() => BigInteger.Parse(Data.money);
+    public static BigInteger GetMoney()
+    {
+        return BigInteger.Parse(Data.money);
+    }
 
-    private static BigInteger GetExperience() => BigInteger.Parse(Data.experience);
+    private static BigInteger GetExperience()
+    {
+        return BigInteger.Parse(Data.experience);
+    }
 
-    public static int GetLevel() => Data.level;
+    public static int GetLevel()
+    {
+        return Data.level;
+    }
 
-    public static BigInteger GetCurrentLevelupNeed() => GameAlgorithm.LevelupNeed(Data.level);
+    public static BigInteger GetCurrentLevelupNeed()
+    {
+        return GameAlgorithm.LevelupNeed(Data.level);
+    }
 
     public static void Levelup()
     {
@@ -103,7 +121,10 @@ public class GameController : KLBehavior
         Save();
     }
 
-    public static int GetStorageLevel() => Data.storageLevel;
+    public static int GetStorageLevel()
+    {
+        return Data.storageLevel;
+    }
 
     public static void StorageLevelup()
     {
@@ -112,13 +133,25 @@ public class GameController : KLBehavior
         Save();
     }
 
-    public static int GetProductLineMax() => Data.lineLevels.Count;
+    public static int GetProductLineMax()
+    {
+        return Data.lineLevels.Count;
+    }
 
-    public static int GetProductLineLevel(int lineIndex) => ReadLine(Data.lineLevels, lineIndex);
+    public static int GetProductLineLevel(int lineIndex)
+    {
+        return ReadLine(Data.lineLevels, lineIndex);
+    }
 
-    public static int GetProductLineWheelCount(int lineIndex) => ReadLine(Data.lineWheels, lineIndex);
+    public static int GetProductLineWheelCount(int lineIndex)
+    {
+        return ReadLine(Data.lineWheels, lineIndex);
+    }
 
-    public static int GetUnlockLineWatchCount(int lineIndex) => ReadLine(Data.lineWatch, lineIndex);
+    public static int GetUnlockLineWatchCount(int lineIndex)
+    {
+        return ReadLine(Data.lineWatch, lineIndex);
+    }
 
     public static void ProductLineLevelup(int lineIndex)
     {
@@ -144,7 +177,10 @@ public class GameController : KLBehavior
         Save();
     }
 
-    public static int GetGuideStep() => Data.guideStep;
+    public static int GetGuideStep()
+    {
+        return Data.guideStep;
+    }
 
     public static void SetGuideStep(int step)
     {
@@ -152,7 +188,10 @@ public class GameController : KLBehavior
         Save();
     }
 
-    public static GuideType GetGuideType() => Data.guideType;
+    public static GuideType GetGuideType()
+    {
+        return Data.guideType;
+    }
 
     public static void SetGuideType(GuideType type)
     {
@@ -166,13 +205,25 @@ public class GameController : KLBehavior
         Save();
     }
 
-    public static bool GetConditionUnlockWheel() => Data.unlockWheel;
+    public static bool GetConditionUnlockWheel()
+    {
+        return Data.unlockWheel;
+    }
 
-    public static bool GetConditionProductLineUp() => Data.productLineUp;
+    public static bool GetConditionProductLineUp()
+    {
+        return Data.productLineUp;
+    }
 
-    public static bool GetConditionUnlockProductLine() => Data.unlockProductLine;
+    public static bool GetConditionUnlockProductLine()
+    {
+        return Data.unlockProductLine;
+    }
 
-    public static bool GetConditionStorageUp() => Data.storageUp;
+    public static bool GetConditionStorageUp()
+    {
+        return Data.storageUp;
+    }
 
     public static void WheelClickCount()
     {
@@ -180,7 +231,10 @@ public class GameController : KLBehavior
         Save();
     }
 
-    public static int GetWheelClickCount() => Data.wheelClickCount;
+    public static int GetWheelClickCount()
+    {
+        return Data.wheelClickCount;
+    }
 
     public static void ResetWheelClickCount()
     {
@@ -194,7 +248,10 @@ public class GameController : KLBehavior
         Save();
     }
 
-    public static int GetLeftConveyorSlideCount() => Data.leftConveyorSlideCount;
+    public static int GetLeftConveyorSlideCount()
+    {
+        return Data.leftConveyorSlideCount;
+    }
 
     public static void ResetLeftConveyorSlideCount()
     {

@@ -1,6 +1,5 @@
-// Stand-in for the Spine runtime (Esoteric Software: namespaces Spine and Spine.Unity). It records the
-// animation set on each track; nothing is drawn or animated.
-using System.Collections.Generic;
+// Stand-in for the Spine runtime (Esoteric Software: namespaces Spine and Spine.Unity). SetAnimation
+// returns the track's entry; nothing is drawn or animated.
 using UnityEngine;
 
 namespace Spine
@@ -20,16 +19,10 @@ namespace Spine
 
     public class AnimationState
     {
-        readonly Dictionary<int, TrackEntry> tracks = new Dictionary<int, TrackEntry>();
-
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var e = new TrackEntry { TrackIndex = trackIndex, Loop = loop, Animation = new Animation(animationName) };
-            tracks[trackIndex] = e;
-            return e;
+            return new TrackEntry { TrackIndex = trackIndex, Loop = loop, Animation = new Animation(animationName) };
         }
-
-        public TrackEntry GetCurrent(int trackIndex) => tracks.TryGetValue(trackIndex, out var e) ? e : null;
     }
 }
 

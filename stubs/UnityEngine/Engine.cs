@@ -38,7 +38,7 @@ namespace UnityEngine
             roots.Clear(); all.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear(); pendingStarts.Clear();
             frame = 0; time = 0; suspend = 0;
             Input.nextPos = Input.pos = Vector2.zero;
-            Input.nextDown = Input.down = Input.prev = false;
+            Input.nextDown = Input.down = false;
             Safe(() => DG.Tweening.DOTween.KillAll());
             Safe(() => Lean.Pool.LeanPool.Reset());
             Screen.SetResolution(1080, 1920, true);
@@ -63,7 +63,7 @@ namespace UnityEngine
         {
             frame++;
             time = frame * (double)FrameTime;
-            Input.prev = Input.down; Input.down = Input.nextDown; Input.pos = Input.nextPos;
+            Input.down = Input.nextDown; Input.pos = Input.nextPos;
             while (pendingStarts.Count > 0)
             {
                 var list = pendingStarts.ToArray();

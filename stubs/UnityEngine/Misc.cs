@@ -14,8 +14,6 @@ namespace UnityEngine
     {
         public static float time => (float)Engine.time;
         public static float deltaTime => Engine.FrameTime;
-        public static float unscaledDeltaTime => Engine.FrameTime;
-        public static int frameCount => Engine.frame;
     }
 
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
@@ -65,12 +63,8 @@ namespace UnityEngine
                     data[kv.Key] = kv.Value.ValueKind == JsonValueKind.String ? kv.Value.GetString() : (object)kv.Value.GetInt32();
         }
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data));
-        public static void SetInt(string key, int value) { Data[key] = value; Save(); }
         public static void SetString(string key, string value) { Data[key] = value; Save(); }
-        public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteAll() { Data.Clear(); Save(); }
     }
 
     public static class JsonUtility
@@ -121,11 +115,9 @@ namespace UnityEngine
     public static class Input
     {
         internal static Vector2 nextPos, pos;
-        internal static bool nextDown, down, prev;
+        internal static bool nextDown, down;
         public static Vector3 mousePosition => pos;
         public static bool GetMouseButton(int button) => button == 0 && down;
-        public static bool GetMouseButtonDown(int button) => button == 0 && down && !prev;
-        public static bool GetMouseButtonUp(int button) => button == 0 && !down && prev;
     }
 
     public static class GUI
@@ -174,9 +166,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        [NonSerialized] Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-        public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
-        public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
+        public void SetTextureOffset(string name, Vector2 value) { }
     }
     public class Texture : Object { }
     public class Sprite : Object { }
@@ -188,12 +178,10 @@ namespace UnityEngine
     public class Collider2D : Behaviour { }
     public class Animator : Behaviour
     {
-        [NonSerialized] Dictionary<string, float> floats = new Dictionary<string, float>();
         public RuntimeAnimatorController runtimeAnimatorController;
         public string currentState { get; private set; }
         public void Play(string stateName) => currentState = stateName;
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0;
+        public void SetFloat(string name, float value) { }
     }
 
     public class PropertyAttribute : Attribute { }

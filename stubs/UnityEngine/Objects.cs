@@ -128,7 +128,6 @@ namespace UnityEngine
             set => localEulerAngles = par == null ? value : value - par.eulerAngles;
         }
         public Quaternion rotation { get => Quaternion.Euler(eulerAngles); set => eulerAngles = value.eulerAngles; }
-        public Quaternion localRotation { get => Quaternion.Euler(euler); set => localEulerAngles = value.eulerAngles; }
         public void Rotate(Vector3 axis, float angle) => localEulerAngles = euler + axis * angle;
 
         public void SetParent(Transform p) => SetParent(p, true);
@@ -143,7 +142,6 @@ namespace UnityEngine
             if (worldPositionStays) { position = pos; eulerAngles = rot; }
             Engine.Refresh(go);
         }
-        public int GetSiblingIndex() => par != null ? par.children.IndexOf(this) : Engine.roots.IndexOf(go);
         public void SetSiblingIndex(int index)
         {
             if (par == null) { Engine.roots.Remove(go); Engine.roots.Insert(Math.Clamp(index, 0, Engine.roots.Count), go); return; }
@@ -151,7 +149,6 @@ namespace UnityEngine
             par.children.Insert(Math.Clamp(index, 0, par.children.Count), this);
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         // "a/b" by child names, inactive children included.
         public Transform Find(string path)
         {
@@ -206,7 +203,6 @@ namespace UnityEngine
         [NonSerialized] internal List<Coroutine> routines = new List<Coroutine>();
         public static void print(object message) => Debug.Log(message);
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
-        public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in routines) c.done = true; routines.Clear(); }
         public void Invoke(string methodName, float time) =>
             Engine.invokes.Add(new Engine.Inv { owner = this, method = methodName, due = Engine.time + time, frame = Engine.frame });
