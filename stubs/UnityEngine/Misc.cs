@@ -52,19 +52,18 @@ namespace UnityEngine
     // Kept in <persistentDataPath>/PlayerPrefs.json, written on every change.
     public static class PlayerPrefs
     {
-        static Dictionary<string, object> data;
+        static Dictionary<string, string> data;
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
-        static Dictionary<string, object> Data { get { if (data == null) Load(); return data; } }
+        static Dictionary<string, string> Data { get { if (data == null) Load(); return data; } }
         internal static void Load()
         {
-            data = new Dictionary<string, object>();
-            if (File.Exists(FilePath))
-                foreach (var kv in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath)))
-                    data[kv.Key] = kv.Value.ValueKind == JsonValueKind.String ? kv.Value.GetString() : (object)kv.Value.GetInt32();
+            data = File.Exists(FilePath)
+                ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath))
+                : new Dictionary<string, string>();
         }
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data));
         public static void SetString(string key, string value) { Data[key] = value; Save(); }
-        public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) ? v : defaultValue;
     }
 
     public static class JsonUtility
