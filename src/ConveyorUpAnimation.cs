@@ -69,6 +69,12 @@ public class ConveyorUpAnimation : KLBehavior
         }
     }
 
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        tw.Kill();
+    }
+
     void Update()
     {
         if (speedScale > 1)

@@ -32,7 +32,9 @@ public class FingerAnimation : MonoBehaviour,IPointerClickHandler
     public void Click()
     {
         img.enabled = true;
-        // Kill before reassigning so the earlier looping tween stops driving the same transform.
+        // Rewind and kill before reassigning, so the earlier looping tween stops driving the same
+        // transform and the new target is computed from the start position, not from mid-way.
+        tw.Rewind();
         tw.Kill();
         tw = img.rectTransform.DOAnchorPos(new Vector2(img.rectTransform.anchoredPosition.x-20, img.rectTransform.anchoredPosition.y+50), .5f);
         // Update ignores timeScale, so the hint keeps moving while the game is paused.

@@ -24,6 +24,12 @@ public class Guide : KLBehavior
             GameController.SetGuideStep(value);
         }
     }
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        // Handlers belong to the scene's objects and go with it.
+        OnHide = null;
+    }
     /// <summary>
     /// hide animation
     /// </summary>

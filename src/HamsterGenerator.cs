@@ -115,7 +115,7 @@ public class HamsterGenerator : MonoBehaviour {
     void Run() {
         TrackEntry te = PlayAnimation("Run",true);
         // Before the first guide step the run animation is frozen and resumes when the guide hides
-        // with a step below 1. Each call adds another handler that is never removed.
+        // with a step below 1. Each call adds another handler; Guide drops them when destroyed.
         if (Guide.Step < 1) {
             if (sp) {
                 sp.timeScale = 0;
@@ -247,8 +247,7 @@ public class HamsterGenerator : MonoBehaviour {
         if (lastScale == scale) {
             return;
         }
-        // Reads the skeleton through product.staff, which is null once endurance is out.
-        if (sp && product.staff.sp.timeScale != scale) {
+        if (sp && sp.timeScale != scale) {
             sp.timeScale = scale;
         }
         if (ani) {

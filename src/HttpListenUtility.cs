@@ -57,7 +57,16 @@ public static class HttpListenUtility
     private static void GetContext(IAsyncResult ar)
     {
         HttpListener listener = ar.AsyncState as HttpListener;
-        HttpListenerContext context = listener.EndGetContext(ar);
+        HttpListenerContext context;
+        try
+        {
+            context = listener.EndGetContext(ar);
+        }
+        catch (Exception) when (!listener.IsListening)
+        {
+            // StopListen closed the listener while this request was still awaited.
+            return;
+        }
         listener.BeginGetContext(GetContext, listener);
         HttpListenerRequest request = context.Request;
         HttpListenerResponse response = context.Response;

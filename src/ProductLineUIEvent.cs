@@ -194,7 +194,7 @@ public class ProductLineUIEvent : KLBehavior,IPointerClickHandler
             {
                 state = ProductLineState.UNLOCK;
                 //检查玩家金币是否可以解锁此productline
-                if (GameController.GetMoney() > GameAlgorithm.ProductLineUnlockCost(lineIndex))
+                if (GameController.GetMoney() >= GameAlgorithm.ProductLineUnlockCost(lineIndex))
                 {
                     //progressline可解锁                    
                     UIUtility.SetButtonInteraction(true, btn, txts);                    

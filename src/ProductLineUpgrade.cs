@@ -119,7 +119,7 @@ public class ProductLineUpgrade : NormalPanel,IObserver
                 {
                     if (gameObject.activeSelf)
                     {
-                        int index = currentIntro.index - 1;
+                        int index = currentIntro.index;
                         if (index >= 0)
                         {
                             //检查金币是否足以完成升级
@@ -178,6 +178,6 @@ public class ProductLineIntro
 
     public string GetSpeedRate(int offset)
     {
-        return $"{(100+(level-1+offset)*3.08).ToString().Split('.')[0]}%";
+        return $"{(100+(level-1+offset)*3.08).ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.')[0]}%";
     }
 }

@@ -113,6 +113,9 @@ public class LineTests : GameTest
         Play("click " + Upgrade, "wait 0.1");
         Assert.Equal(3, GameController.GetProductLineLevel(0));
         Assert.True(GameController.GetMoney() == 20);
+        GiveMoney(300);
+        Play("wait 0.1");
+        Assert.True(Enabled(Upgrade));
     }
 
     [Fact]

@@ -198,6 +198,7 @@ namespace DG.Tweening
             if (complete && t.loops >= 0) t.Step(0, true);
             t.Kill();
         }
+        public static void Rewind(this Tween t, bool includeDelay = true) { if (t != null && t.active) t.Try(t.Rewind); }
         public static T Pause<T>(this T t) where T : Tween { if (t != null) t.playing = false; return t; }
         public static T Play<T>(this T t) where T : Tween { if (t != null && t.active) t.playing = true; return t; }
         public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1)
