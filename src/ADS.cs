@@ -19,11 +19,6 @@ public class ADS : MonoBehaviour
         Instance = this;
     }
 
-    public void ShowVideoAD(int scenario, Action onRewarded)
-    {
-        ShowVideoAD((ADScenario)scenario, onRewarded);
-    }
-
     public void ShowVideoAD(ADScenario scenario, Action onRewarded)
     {
         AdNetwork.RewardedVideo.Show(scenario.ToString(), finished =>

@@ -1,5 +1,5 @@
 /// <summary>
-/// Rewarded-ad placements; callers also pass the numbers directly.
+/// Rewarded-ad placements.
 /// </summary>
 public enum ADScenario
 {

@@ -98,7 +98,7 @@ public class ADUnlock : KLBehavior
         //看完廣告先把爐台解鎖再開啟爐台面板
         if (watchCount < needCount)
         {
-            ADS.Instance.ShowVideoAD(4, () =>
+            ADS.Instance.ShowVideoAD(ADScenario.UnlockLine, () =>
             {
                 GameController.UnlockLineWatchCount(line.thisProductLineIndex);
                 UpdateUI();

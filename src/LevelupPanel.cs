@@ -58,7 +58,7 @@ public class LevelUpPanel : NormalPanel
             SDKSupervisorDemo.NewDesignEvent("PlayerLvUp_x2Click");
             // The reward is granted only in the ad callback, so a failed or skipped ad gives
             // nothing.
-            ADS.Instance.ShowVideoAD(0, () =>
+            ADS.Instance.ShowVideoAD(ADScenario.LevelUp, () =>
             {
                 Debug.LogError("levelup callback execute");
                 LevelupAction(2);

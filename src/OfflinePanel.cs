@@ -58,7 +58,7 @@ public class OfflinePanel : NormalPanel
             SDKSupervisorDemo.NewDesignEvent("OffLine_x2Click_ADS");
             // Doubling happens only in the ad callback; if the ad is not completed, the panel
             // stays open.
-            ADS.Instance.ShowVideoAD(2, () =>
+            ADS.Instance.ShowVideoAD(ADScenario.Offline, () =>
             {
                 Debug.LogError("offline callback execute");
                 CollectAction(2);
