@@ -27,7 +27,7 @@ public class ADUnlock : KLBehavior
         {
             // Levels still short of the unlock level: exactly 2 short needs two ads, any other gap
             // needs one.
-            int ans = (int.Parse((GameAlgorithm.GetProductLineUnlockLevel(line.thisProductLineIndex)).ToString()) - GameController.GetLevel());
+            int ans = GameAlgorithm.GetProductLineUnlockLevel(line.thisProductLineIndex) - GameController.GetLevel();
             if (ans == 2)
             {
                 return 2;

@@ -6,8 +6,7 @@ public static class FileUtility
 
     public static string GetUrl()
     {
-        string path = Application.persistentDataPath + "/";
-        return path;
+        return Application.persistentDataPath + "/";
     }
 
     /// <summary>
@@ -23,8 +22,7 @@ public static class FileUtility
     public static T Load<T>(string fileName)
     {
         string sjson = PlayerPrefs.GetString(userDataName);
-        T data = JsonUtility.FromJson<T>(sjson);
-        return data;
+        return JsonUtility.FromJson<T>(sjson);
     }
 
     /// <summary>

@@ -112,8 +112,7 @@ public class ProductLineUpgrade : NormalPanel,IObserver
     //接收Observer监听
     public void UniEventHandler(UniEventArgs arg)
     {
-        UniEventType type = arg.eventType;
-        switch (type)
+        switch (arg.eventType)
         {
             case UniEventType.OnUpdateMoney:
                 {

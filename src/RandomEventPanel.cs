@@ -41,8 +41,8 @@ public class RandomEventPanel : NormalPanel
     {
         if (scale==1)
         {
-            Observer.Send((Component)this, UniEventType.OnUpdateMoney, profit);
-            Observer.Send((Component)this, UniEventType.OnUpdateExperience, profit);
+            Observer.Send(this, UniEventType.OnUpdateMoney, profit);
+            Observer.Send(this, UniEventType.OnUpdateExperience, profit);
         }
         else
         {
@@ -55,7 +55,7 @@ public class RandomEventPanel : NormalPanel
 
     private void ProfitDoubleAction()
     {
-        Observer.Send((Component)this, UniEventType.OnUpdateMoney, profit * 2);
-        Observer.Send((Component)this, UniEventType.OnUpdateExperience, profit * 2);
+        Observer.Send(this, UniEventType.OnUpdateMoney, profit * 2);
+        Observer.Send(this, UniEventType.OnUpdateExperience, profit * 2);
     }
 }

@@ -40,8 +40,7 @@ public class StorageUpgradeUIEvent : KLBehavior, IPointerClickHandler
     public override void UniEventHandler(UniEventArgs arg)
     {
         base.UniEventHandler(arg);
-        UniEventType type = arg.eventType;
-        switch (type)
+        switch (arg.eventType)
         {
             case UniEventType.OnUpdateMoney:
                 {

@@ -27,8 +27,7 @@ public class UVScroll : KLBehavior
     public override void UniEventHandler(UniEventArgs arg)
     {
         base.UniEventHandler(arg);
-        UniEventType type = arg.eventType;
-        switch (type)
+        switch (arg.eventType)
         {
             case UniEventType.ConveyorSpeedup:
                 {

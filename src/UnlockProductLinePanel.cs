@@ -85,8 +85,7 @@ public class UnlockProductLinePanel : NormalPanel, IObserver
     }
     public void UniEventHandler(UniEventArgs arg)
     {
-        UniEventType type = arg.eventType;
-        switch (type)
+        switch (arg.eventType)
         {
             case UniEventType.OnUpdateMoney:
 

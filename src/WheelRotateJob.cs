@@ -59,7 +59,7 @@ public class WheelRotateJob : MonoBehaviour
             // Adds 360 * deltaTime / speed degrees per frame, one turn every speed seconds: at
             // deltaTime 0.02 that is 3.6 degrees per frame, 180 per second. A zero deltaTime makes
             // fps infinite and the step zero.
-            transform.rotation = Quaternion.Euler(new Vector3(0, 0, transform.rotation.eulerAngles.z + 360 / fps)); ;
+            transform.rotation = Quaternion.Euler(new Vector3(0, 0, transform.rotation.eulerAngles.z + 360 / fps));
         }
     }
 }
