@@ -74,7 +74,7 @@ public class Battery : KLBehavior
         {
             return;
         }
-        float speed = baseSpeed * GameAlgorithm.GetLeftConveyorAndBatterySpeedScaleWithStroageLevel(GameController.GetStorageLevel()) * boost;
+        float speed = baseSpeed * GameAlgorithm.GetLeftConveyorAndBatterySpeedScaleWithStorageLevel(GameController.GetStorageLevel()) * boost;
         float step = Mathf.Min(speed * Time.deltaTime, conveyorLength - travelled);
         travelled += step;
         RectTransform rect = GetComponent<RectTransform>();

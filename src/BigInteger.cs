@@ -109,7 +109,7 @@ public struct BigInteger
     /// value * f, truncated. f is taken at its shortest decimal form (0.2f is 2/10), so the
     /// result stays exact for big values.
     /// </summary>
-    public BigInteger MutiplyFloat(float f)
+    public BigInteger MultiplyFloat(float f)
     {
         if (float.IsNaN(f) || float.IsInfinity(f))
         {

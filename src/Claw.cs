@@ -9,7 +9,7 @@ public class Claw : MonoBehaviour
     public Vector3 offset = new Vector3(0, 60, 0);
     private Transform hamster;
 
-    public void Initalize(Transform _hamster)
+    public void Initialize(Transform _hamster)
     {
         hamster = _hamster;
         Follow();

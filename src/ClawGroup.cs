@@ -12,7 +12,7 @@ public class ClawGroup : MonoBehaviour
         GameObject clawObject = Lean.Pool.LeanPool.Spawn(clawPrefab);
         clawObject.transform.SetParent(transform);
         Claw claw = clawObject.GetComponent<Claw>();
-        claw.Initalize(hamster);
+        claw.Initialize(hamster);
 
         return claw;
     }

@@ -20,7 +20,7 @@ public class ConveyorUpAnimation : KLBehavior
     {
         get
         {
-            return GameAlgorithm.GetLeftConveyorAndBatterySpeedScaleWithStroageLevel(GameController.GetStorageLevel());
+            return GameAlgorithm.GetLeftConveyorAndBatterySpeedScaleWithStorageLevel(GameController.GetStorageLevel());
         }
     }
 

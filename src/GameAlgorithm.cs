@@ -197,7 +197,7 @@ public static class GameAlgorithm
         return Grow(LevelProfit(level, lineIndex) * unlockCount, WheelTurnsPerSecond(level), 1);
     }
 
-    public static float GetLeftConveyorAndBatterySpeedScaleWithStroageLevel(int storageLevel)
+    public static float GetLeftConveyorAndBatterySpeedScaleWithStorageLevel(int storageLevel)
     {
         return GetMoveSpeedScaleWithStorageLevel(storageLevel);
     }

@@ -199,7 +199,7 @@ public class GameController : KLBehavior
         Save();
     }
 
-    public static void ConditionUnlockWheelCompele()
+    public static void ConditionUnlockWheelComplete()
     {
         Data.unlockWheel = true;
         Save();

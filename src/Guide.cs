@@ -110,7 +110,7 @@ public class Guide : KLBehavior
                 finger.BroadcastMessage("SlideRight", SendMessageOptions.DontRequireReceiver);
             // The tutorial is marked complete as soon as the last step is shown, before its hide.
             GameController.SetGuideType(GuideType.FlowGuideComplete);
-            SDKSupervisorDemo._ins.FBDataTrutorial(1);
+            SDKSupervisorDemo._ins.FBDataTutorial(1);
         }
     }
 

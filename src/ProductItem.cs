@@ -85,7 +85,7 @@ public class ProductItem : MonoBehaviour {
         if (c_unlockWheel && !GameController.GetConditionUnlockWheel()) {
             // The one-time unlock guide is removed on the first unlock anywhere and marked done.
             Destroy(c_unlockWheel.gameObject);
-            GameController.ConditionUnlockWheelCompele();
+            GameController.ConditionUnlockWheelComplete();
         }
 	}
 

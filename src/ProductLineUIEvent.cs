@@ -115,10 +115,10 @@ public class ProductLineUIEvent : KLBehavior,IPointerClickHandler
         switch (arg.eventType)
         {
             case UniEventType.OnProductLineUpgrade:
-                this.StartCoroutine(DelayCheckCheckState());
+                this.StartCoroutine(DelayCheckSelfState());
                 break;
             case UniEventType.OnUpdateMoney:
-                StartCoroutine(DelayCheckCheckState());
+                StartCoroutine(DelayCheckSelfState());
                 break;
             case UniEventType.OnLevelup:
                 CheckSelfState();
@@ -134,7 +134,7 @@ public class ProductLineUIEvent : KLBehavior,IPointerClickHandler
         
     }
 
-    IEnumerator DelayCheckCheckState()
+    IEnumerator DelayCheckSelfState()
     {
         yield return 0;
         CheckSelfState();

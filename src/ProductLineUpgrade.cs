@@ -42,7 +42,7 @@ public class ProductLineUpgrade : NormalPanel,IObserver
     {
         Show();
         currentIntro = intro;
-        UpDateUI();
+        UpdateUI();
         CheckSelfState();
 
 
@@ -51,7 +51,7 @@ public class ProductLineUpgrade : NormalPanel,IObserver
     /// <summary>
     /// 界面ui更新
     /// </summary>
-    private void UpDateUI()
+    private void UpdateUI()
     {
         txt_intro.text = $"stage {currentIntro.index + 1} {currentIntro.name.ToLower()}";
         txt_level.text = $"level {currentIntro.level}";
@@ -95,7 +95,7 @@ public class ProductLineUpgrade : NormalPanel,IObserver
 
             Observer.Send(this, UniEventType.OnProductLineUpgrade, currentIntro.index);
             currentIntro.UpdateLevel(1);
-            UpDateUI();
+            UpdateUI();
             CheckSelfState();
         }
         else

@@ -30,7 +30,7 @@ public class RandomEventPanel : NormalPanel
     public void Initialize()
     {
         //获取当前关卡+1所需总金额的20%基础奖励
-        profit = GameController.GetCurrentLevelupNeed().MutiplyFloat(0.2f);
+        profit = GameController.GetCurrentLevelupNeed().MultiplyFloat(0.2f);
         Show();
         txt_x1.text =$"${profit.ToUnitDecimal()}";
         txt_x2.text = $"${(profit * 2).ToUnitDecimal()}";

@@ -34,7 +34,7 @@ public class SDKSupervisorDemo : MonoBehaviour
         }
     }
 
-    public void FBDataTrutorial(int step)
+    public void FBDataTutorial(int step)
     {
         FB.LogAppEvent(AppEventName.CompletedTutorial, step);
         GA_Wrapper.AddDesignEvent("Tutorial_Complete", step);

@@ -50,7 +50,7 @@ public class UnlockProductLinePanel : NormalPanel, IObserver
         {
             OpenLine(line);
             Observer.Send(this, UniEventType.OnUpdateMoney, -unlockCost);
-            StartCoroutine(DelayInvok());
+            StartCoroutine(DelayInvoke());
             closer.Close();
         }
     }
@@ -69,7 +69,7 @@ public class UnlockProductLinePanel : NormalPanel, IObserver
     }
 
     
-    IEnumerator DelayInvok()
+    IEnumerator DelayInvoke()
     {
         yield return 0;
         onUnlocked.Invoke();
