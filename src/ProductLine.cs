@@ -223,8 +223,8 @@ public class ProductLine : KLBehavior {
 			}
 			break;
 		case UniEventType.OnProductLineClicked:
-			WheelAnimation stat = (WheelAnimation)arg.sender;
-			if (thisProductLineIndex == stat._product.line.thisProductLineIndex ) {
+			WheelAnimation wheel = (WheelAnimation)arg.sender;
+			if (thisProductLineIndex == wheel._product.line.thisProductLineIndex ) {
                 foreach (KeyValuePair<int, ProductItem> item in dic_products) {
 						item.Value.SendMessage("OnClickSpeedup", SendMessageOptions.DontRequireReceiver);
 				}
@@ -234,7 +234,7 @@ public class ProductLine : KLBehavior {
                     lastTriggerTime = Time.time;
                     GameController.WheelClickCount();
                 }
-                stat._product.SendMessage("OnClickSpeedup", SendMessageOptions.DontRequireReceiver);
+                wheel._product.SendMessage("OnClickSpeedup", SendMessageOptions.DontRequireReceiver);
 			}
 			break;
         case UniEventType.OnUpdateMoney:

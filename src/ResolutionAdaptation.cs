@@ -29,10 +29,10 @@ public class ResolutionAdaptation : KLBehavior
         // 1.219, the size 1170 and y about -210, so the top edge stays at 960 while the view grows
         // downward.
         diff = rat / vet_currentRatio;
-        float x = -vet_size * (diff - 1);
+        float y = -vet_size * (diff - 1);
         float orth_size = vet_size * diff;
 
-        cam.transform.position = new Vector3(cam.transform.position.x, x, cam.transform.position.z);
+        cam.transform.position = new Vector3(cam.transform.position.x, y, cam.transform.position.z);
 
         cam.orthographicSize = orth_size;
     }
